@@ -1,0 +1,6 @@
+/// <summary>
+/// The player. Its prefab, Prefab/Player/Player, is tagged "Player".
+/// </summary>
+public class Player : ViewBase<Player>
+{
+}
