@@ -53,8 +53,9 @@ public class JobTests
 	[Fact]
 	public void OpeningLevelSelectMarksChaptersByTheLevelBeforeAndCountsTheirStars ()
 	{
-		User.setClearance (Levels ((9, 1), (29, 1)));
-		User.setLevelStar (Levels ((0, 1), (19, 2), (20, 3), (39, 1), (49, 2)));
+		// Each chapter's neighbours in the arrays hold the other value, so an index off by one shows.
+		User.setClearance (Levels ((9, 1), (18, 1), (20, 1), (29, 1), (38, 1), (40, 1)));
+		User.setLevelStar (Levels ((0, 1), (9, 1), (10, 2), (19, 2), (20, 3), (29, 3), (30, 1), (39, 1), (40, 2), (49, 2)));
 		LevelView view = OpenLevelSelect ();
 
 		Assert.Contains ("ad 4 shown", Engine.Logged);
@@ -62,8 +63,8 @@ public class JobTests
 		Transform second = view.m_ChapterItem [1].transform.Find ("star"), third = view.m_ChapterItem [2].transform.Find ("star");
 		Assert.True (second.Find ("num").gameObject.activeSelf && second.Find ("progress").gameObject.activeSelf);
 		Assert.False (third.Find ("num").gameObject.activeSelf || third.Find ("progress").gameObject.activeSelf);
-		Assert.Equal (new[] { "1/30", "2/30", "3/30", "1/30", "2/30" }, view.m_ChapterItem.Select (c => c.transform.Find ("star").Find ("num").GetComponent<Text> ().text));
-		Assert.Equal (0.1f, view.m_ChapterItem [2].transform.Find ("star").Find ("progress").GetComponent<Image> ().fillAmount, 4);
+		Assert.Equal (new[] { "2/30", "4/30", "6/30", "2/30", "4/30" }, view.m_ChapterItem.Select (c => c.transform.Find ("star").Find ("num").GetComponent<Text> ().text));
+		Assert.Equal (0.2f, view.m_ChapterItem [2].transform.Find ("star").Find ("progress").GetComponent<Image> ().fillAmount, 4);
 	}
 
 	[Fact]
@@ -126,7 +127,9 @@ public class JobTests
 		Click (back);
 		Assert.Equal ("章节", view.m_Title.text);
 		Assert.True (view.m_Chapter.GetComponent<ScrollRect> ().horizontal);
-		Engine.Steps (70, Frame);
+		Engine.Steps (40, Frame);
+		Assert.All (view.m_ChapterItem, c => Assert.Equal (-205, c.transform.localPosition.y, 3));
+		Engine.Steps (30, Frame);
 
 		Assert.Equal (0, view.m_Chapter.localPosition.y, 3);
 		Assert.Equal (0, view.m_Level.localPosition.y, 3);
@@ -161,7 +164,7 @@ public class JobTests
 	{
 		User.setClearance (Levels ((3, 1)));
 		GameView game = Scenes.Game (new Vector2 (-3, 0));
-		int[] played = { 2, 1, 3 };
+		int[] played = { 2, 3, 1 };
 		foreach (int stars in played) {
 			game.SelectLevel (4);
 			for (int i = 0; i < stars; i++) {
@@ -176,20 +179,6 @@ public class JobTests
 		Assert.Equal (Levels ((3, 1), (4, 1)), User.getClearance ());
 		Assert.Equal (Levels ((4, 3)), User.getLevelStar ());
 		Assert.Equal (5, User.getSelectLevel ());
-	}
-
-	[Fact]
-	public void ReplayingWithFewerStarsKeepsTheBest ()
-	{
-		GameView game = Scenes.Game (new Vector2 (-3, 0));
-		game.SelectLevel (0);
-		game.AddStar ();
-		game.AddStar ();
-		game.NextLevel ();
-		game.SelectLevel (0);
-		game.AddStar ();
-		game.NextLevel ();
-		Assert.Equal (2, User.getLevelStar () [0]);
 	}
 
 	[Fact]
@@ -299,10 +288,11 @@ public class JobTests
 	{
 		TwirlEffect twirl = Scenes.Camera (new Shader ());
 		twirl.center = new Vector2 (0.5f, 0.3f);
+		twirl.radius = new Vector2 (0.3f, 0.4f);
 		Engine.Step (Frame);
 		Material material = Engine.Blits.Single ();
 		Assert.Equal (0.8727f, material.GetFloat ("_Angle"), 4);
-		Assert.Equal ((0.5f, 0.3f, 0.3f, 0.3f), (material.GetVector ("_CenterRadius").x, material.GetVector ("_CenterRadius").y, material.GetVector ("_CenterRadius").z, material.GetVector ("_CenterRadius").w));
+		Assert.Equal ((0.5f, 0.3f, 0.3f, 0.4f), (material.GetVector ("_CenterRadius").x, material.GetVector ("_CenterRadius").y, material.GetVector ("_CenterRadius").z, material.GetVector ("_CenterRadius").w));
 		Assert.Equal (System.Math.Sin (50 * System.Math.PI / 180), material.GetMatrix ("_RotationMatrix") [1, 0], 4);
 
 		Engine.Source = new RenderTexture (1280, -720);
