@@ -10,7 +10,7 @@ namespace DG.Tweening
 {
 	public delegate void TweenCallback ();
 
-	public enum Ease { Linear, OutQuad }
+	public enum Ease { OutQuad }
 
 	public abstract class Tween
 	{
@@ -60,7 +60,6 @@ namespace DG.Tweening
 		readonly Vector3 m_Start, m_End;
 		readonly float m_Duration;
 		readonly VectorOptions m_Options;
-		Ease m_Ease = Ease.OutQuad;
 		float m_Done;
 
 		internal Tweener (Transform target, Vector3 end, float duration, VectorOptions options)
@@ -72,9 +71,9 @@ namespace DG.Tweening
 			m_Options = options;
 		}
 
+		// OutQuad, the only ease the game asks for, is also the default.
 		public Tweener SetEase (Ease ease)
 		{
-			m_Ease = ease;
 			return this;
 		}
 
@@ -85,7 +84,7 @@ namespace DG.Tweening
 			}
 			m_Elapsed = Math.Min (m_Elapsed + deltaTime, m_Duration);
 			float t = m_Elapsed / m_Duration;
-			float eased = m_Ease == Ease.OutQuad ? t * (2 - t) : t;
+			float eased = t * (2 - t);
 			if (m_Options.m_OnlyX) {
 				m_Target.localPosition = new Vector3 (m_Start.x + (m_End.x - m_Start.x) * eased, m_Target.localPosition.y, m_Target.localPosition.z);
 			} else {
