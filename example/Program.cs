@@ -59,6 +59,8 @@ static class Program
 		Click (view.transform.Find ("back").gameObject);
 		Engine.Steps (70, Frame);
 		Console.WriteLine ($"[5] Back: title {view.m_Title.text}, card y {string.Join (", ", view.m_ChapterItem.Select (c => c.transform.localPosition.y))}");
+		Click (view.m_ChapterItem [0]);
+		Console.WriteLine ($"    tapped chapter 1: grid slot 1 sprite {view.m_LevelItem [0].GetComponent<Image> ().sprite.name}, number shown {view.m_LevelItem [0].transform.Find ("num").gameObject.activeSelf}");
 		Click (view.transform.Find ("back").gameObject);
 		Engine.Step (Frame);
 		Console.WriteLine ($"    back again: level select closed: {view == null}");

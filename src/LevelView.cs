@@ -233,8 +233,11 @@ public class LevelView : ViewBase<LevelView>
 			}
 
 			//第一关星级
+			m_LevelItem [0].GetComponent<Image> ().sprite = ResourcesLoad.Load<Sprite>("Texture/ui/gq/h1");
+			m_LevelItem [0].transform.Find ("num").gameObject.SetActive(true);
 			for (int j = 0; j < 3; j++) 
 			{
+				m_LevelItem [0].transform.Find ("star_" + (j + 1)).gameObject.SetActive(true);
 				if (levelStar [0] > j) 
 				{
 					m_LevelItem [0].transform.Find ("star_" + (j + 1)).GetComponent<Image> ().sprite = ResourcesLoad.Load<Sprite> ("Texture/ui/gq/x");
@@ -615,6 +618,11 @@ public class LevelView : ViewBase<LevelView>
 		sequence = DOTween.Sequence();
 		sequence.AppendInterval (1);
 		sequence.AppendCallback (() => {
+			// Skipped when the grid was opened again, or the screen closed, within that second.
+			if (m_IsLevel || this == null) 
+			{
+				return;
+			}
 			for (int i = 0; i < m_ChapterItem.Length; i++) 
 			{
 				m_ChapterItem[i].transform.localPosition = new Vector3 (m_ChapterItem[i].transform.localPosition.x, -205);
