@@ -39,10 +39,10 @@ public class GameView : ViewBase<GameView> {
 			ControlsBase<UserBaseInfoControl>.Instance.setSelectLevel (0);
 			MySceneManager.Instance.LoadSceneAsync("Level 1");
 		} else {
-			int[] cl = ControlsBase<UserBaseInfoControl>.Instance.getClearance();
+			int[] clearance = ControlsBase<UserBaseInfoControl>.Instance.getClearance();
 			// A level can be opened only if the level before it is marked cleared. Level 0 is
 			// always open.
-			if (cl [level - 1] == 1) {
+			if (clearance [level - 1] == 1) {
 				ControlsBase<UserBaseInfoControl>.Instance.setSelectLevel (level);
 				// Scene names are numbered from 1 and level indices from 0, so level 2 loads
 				// "Level 3".
@@ -64,15 +64,15 @@ public class GameView : ViewBase<GameView> {
 		}else{
 			ControlsBase<AdControl>.Instance.ShowAd("2");
 			m_IsSwitchEffect = true;
-			int[] cl = ControlsBase<UserBaseInfoControl>.Instance.getClearance();
-			cl [ControlsBase<UserBaseInfoControl>.Instance.getSelectLevel ()] = 1;
-			ControlsBase<UserBaseInfoControl>.Instance.setClearance (cl);
-			int[] ls = ControlsBase<UserBaseInfoControl>.Instance.getLevelStar();
+			int[] clearance = ControlsBase<UserBaseInfoControl>.Instance.getClearance();
+			clearance [ControlsBase<UserBaseInfoControl>.Instance.getSelectLevel ()] = 1;
+			ControlsBase<UserBaseInfoControl>.Instance.setClearance (clearance);
+			int[] levelStar = ControlsBase<UserBaseInfoControl>.Instance.getLevelStar();
 			// Only a better star count overwrites the saved best, so replaying a level never
 			// lowers it.
-			if (ls [ControlsBase<UserBaseInfoControl>.Instance.getSelectLevel ()] < m_ThisLevelStar) {
-				ls [ControlsBase<UserBaseInfoControl>.Instance.getSelectLevel ()] = m_ThisLevelStar;
-				ControlsBase<UserBaseInfoControl>.Instance.setLevelStar (ls);
+			if (levelStar [ControlsBase<UserBaseInfoControl>.Instance.getSelectLevel ()] < m_ThisLevelStar) {
+				levelStar [ControlsBase<UserBaseInfoControl>.Instance.getSelectLevel ()] = m_ThisLevelStar;
+				ControlsBase<UserBaseInfoControl>.Instance.setLevelStar (levelStar);
 			}
 			m_ThisLevelStar = 0;
 			ControlsBase<UserBaseInfoControl>.Instance.setSelectLevel (ControlsBase<UserBaseInfoControl>.Instance.getSelectLevel () + 1);
@@ -100,10 +100,9 @@ public class GameView : ViewBase<GameView> {
 			Vibration ();
 			m_IsGameOver = true;
 			m_IsSwitchEffect = false;
-			List <GameObject> Corpses_List = new List<GameObject>();
 			// The parent is captured before the player is destroyed so the respawned player can be
 			// placed under the same parent.
-			Transform partent = ViewBase<Player>.Instance.transform.parent;
+			Transform parent = ViewBase<Player>.Instance.transform.parent;
 			if (ViewBase<Player>.Instance) {
 				// The player is replaced by ten corpse prefabs, Corpse_00 to Corpse_09. Each gets
 				// a random velocity with x from -5 to 5 and y from 0 to 10, plus a rotation of 20
@@ -116,7 +115,6 @@ public class GameView : ViewBase<GameView> {
 					float y = Random.Range (0f, 10f);
 					corpse.GetComponent<Rigidbody2D> ().velocity = new Vector2 (x,y);
 					corpse.GetComponent<Rigidbody2D> ().MoveRotation (x * 20f);
-					Corpses_List.Add (corpse);
 				}
 				
 				Destroy (ViewBase<Player>.Instance.gameObject);
@@ -126,7 +124,7 @@ public class GameView : ViewBase<GameView> {
 			seq.AppendInterval (1f);
 			seq.AppendCallback(() => {
 				GameObject player = Instantiate (ResourcesLoad.Load<GameObject> ("Prefab/Player/Player"));
-				player.transform.SetParent (partent, false);
+				player.transform.SetParent (parent, false);
 				player.transform.position = m_PlayerStartPos;
 				// The flag is cleared before the listeners run, so game over can fire again as
 				// soon as the player respawns.
