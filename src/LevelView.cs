@@ -123,13 +123,13 @@ public class LevelView : ViewBase<LevelView>
 		m_ChapterItem [2].transform.Find ("star").Find ("num").GetComponent<Text> ().text = thirdPass + "/30";
 		m_ChapterItem [2].transform.Find ("star").Find ("progress").GetComponent<Image> ().fillAmount = thirdPass / 30.0f;
 
-		int forthPass = 0;
+		int fourthPass = 0;
 		for (int i = 30; i < 40; i++) 
 		{
-			forthPass += levelStar [i];
+			fourthPass += levelStar [i];
 		}
-		m_ChapterItem [3].transform.Find ("star").Find ("num").GetComponent<Text> ().text = forthPass + "/30";
-		m_ChapterItem [3].transform.Find ("star").Find ("progress").GetComponent<Image> ().fillAmount = forthPass / 30.0f;
+		m_ChapterItem [3].transform.Find ("star").Find ("num").GetComponent<Text> ().text = fourthPass + "/30";
+		m_ChapterItem [3].transform.Find ("star").Find ("progress").GetComponent<Image> ().fillAmount = fourthPass / 30.0f;
 
 		int fifthPass = 0;
 		for (int i = 40; i < 50; i++) {
@@ -169,16 +169,9 @@ public class LevelView : ViewBase<LevelView>
 		
 
 
-		int first = 0;
-		int last = 0;
-
-
 		//第一章节
 		if (m_ChapterTag == 0) 
 		{
-			first = 0;
-			last = 9;
-
 			//关卡项
 			for (int i = 0; i < 9; i++) 
 			{
@@ -254,9 +247,6 @@ public class LevelView : ViewBase<LevelView>
 		//第二章节
 		if (m_ChapterTag == 1) 
 		{
-			first = 9;
-			last = 19;
-
 			//关卡项
 			for (int i = 9; i < 19; i++) 
 			{
@@ -323,9 +313,6 @@ public class LevelView : ViewBase<LevelView>
 		//第三章节
 		if (m_ChapterTag == 2) 
 		{
-			first = 19;
-			last = 29;
-
 			//关卡项
 			for (int i = 19; i < 29; i++) 
 			{
@@ -392,9 +379,6 @@ public class LevelView : ViewBase<LevelView>
 		//第四章节
 		if (m_ChapterTag == 3) 
 		{
-			first = 29;
-			last = 39;
-
 			//关卡项
 			for (int i = 29; i < 39; i++) 
 			{
@@ -461,9 +445,6 @@ public class LevelView : ViewBase<LevelView>
 		//第五章节
 		if (m_ChapterTag == 4) 
 		{
-			first = 39;
-			last = 49;
-
 			//关卡项
 			for (int i = 39; i < 49; i++) 
 			{
@@ -574,7 +555,7 @@ public class LevelView : ViewBase<LevelView>
 			m_Chapter.GetComponent<ScrollRectCenter> ().Stop();
 			// The content x position is 500 - 375 * tag, which is one card width of 375 per
 			// chapter. For example, tag 0 gives 500 and tag 2 gives -250.
-			m_Chapter.Find ("Viewport").Find ("Content").DOLocalMoveX (500 + -375 * tag, 0.5f).SetEase (Ease.OutQuad);
+			m_Chapter.Find ("Viewport").Find ("Content").DOLocalMoveX (500 - 375 * tag, 0.5f).SetEase (Ease.OutQuad);
 		}
 
 		RefreshLevel ();
@@ -614,8 +595,7 @@ public class LevelView : ViewBase<LevelView>
 
 		// After the 0.5 s tweens have had time to finish, every card is snapped to y = -205. This
 		// clears any drift left by relative moves that overlapped.
-		Sequence sequence;
-		sequence = DOTween.Sequence();
+		Sequence sequence = DOTween.Sequence();
 		sequence.AppendInterval (1);
 		sequence.AppendCallback (() => {
 			// Skipped when the grid was opened again, or the screen closed, within that second.
