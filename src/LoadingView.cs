@@ -7,7 +7,7 @@ public class LoadingView : ViewBase<LoadingView>
 	public Image m_Fill;
 
 	private bool m_IsOver;
-	private float m_deltaTime;
+	private float m_ElapsedTime;
 	void Start ()
 	{
 		
@@ -19,9 +19,9 @@ public class LoadingView : ViewBase<LoadingView>
 	/// </summary>
 	void Update ()
 	{
-		m_deltaTime = m_deltaTime + Time.deltaTime;
+		m_ElapsedTime = m_ElapsedTime + Time.deltaTime;
 		// The threshold is scaled by Time.timeScale against unscaled accumulation of deltaTime.
-		if (m_deltaTime >= 5 * Time.timeScale) 
+		if (m_ElapsedTime >= 5 * Time.timeScale) 
 		{
 			// Destroy only takes effect at the end of the frame, so this flag keeps the dialog
 			// from opening twice.
