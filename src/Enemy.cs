@@ -65,7 +65,7 @@ public class Enemy : MonoBehaviour {
 		}
 
 		Move ();
-		IsGrounded ();
+		TurnAtObstacle ();
 	}
 
 	public void Play()
@@ -106,7 +106,7 @@ public class Enemy : MonoBehaviour {
 
 	}
 
-	void IsGrounded()
+	void TurnAtObstacle()
 	{
 		// A positive x scale means the enemy faces right. The ray probes 0.5 units ahead in that
 		// direction, and the first wall or spiked hit turns the enemy around.
