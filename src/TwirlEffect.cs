@@ -31,7 +31,7 @@ public class TwirlEffect : MonoBehaviour{
         material.SetMatrix("_RotationMatrix",rotationMatrix);
         material.SetVector("_CenterRadius",new Vector4(center.x,center.y,radius.x,radius.y));
         // Degrees to radians, for example 50 degrees gives about 0.873.
-        material.SetFloat("_Angle",angle*(0.0174532924f));
+        material.SetFloat("_Angle",angle*Mathf.Deg2Rad);
         Graphics.Blit(source,destination,material);
     }
 
