@@ -81,7 +81,7 @@ public class JobTests
 		Assert.Equal (new[] { "x", "x", "x-01" }, new[] { "star_1", "star_2", "star_3" }.Select (s => Sprite (view.m_LevelItem [0], s)));
 		Assert.Equal (new[] { "s01", "s02" }, view.m_LevelLine.Take (2).Select (l => Sprite (l)));
 
-		// Back from a chapter whose first level is locked, chapter one shows its first level again.
+		// Tapped after a chapter whose first level is locked, chapter one shows its first level again.
 		Click (view.m_ChapterItem [3]);
 		Click (view.m_ChapterItem [0]);
 		Assert.Equal ("h1", Sprite (view.m_LevelItem [0]));
